@@ -62,6 +62,7 @@ public class DragonHvostCollider : MonoBehaviour {
         }
 
         GameObject blood = Instantiate(Resources.Load(bloodPath), new Vector3(newX, newY, newZ), Quaternion.Euler(0, deg, 0)) as GameObject;
+        dragon.gameTracker.AddBloodGameObject(blood);
     }
 
     // создать эффект пролитой крови в виде брызгов
@@ -83,6 +84,7 @@ public class DragonHvostCollider : MonoBehaviour {
         }
 
         GameObject blood = Instantiate(Resources.Load(bloodPath), new Vector3(newX, newY, newZ), Quaternion.Euler(0, deg, 0)) as GameObject;
+        dragon.gameTracker.AddBloodGameObject(blood);
 
         // Integer Random.Range excludes its upper bound, so yaw is 90 to 269 and the other two
         // angles are 25 to 89. With the base splatter above, this method makes four sprays.
@@ -90,16 +92,19 @@ public class DragonHvostCollider : MonoBehaviour {
         float rot3 = Random.Range(25, 90);
         float rot4 = Random.Range(25, 90);
         GameObject blood1 = Instantiate(Resources.Load(bloodPath), new Vector3(newX, newY, newZ), Quaternion.Euler(rot4, rot2, rot3)) as GameObject;
+        dragon.gameTracker.AddBloodGameObject(blood1);
 
         rot2 = 180 + Random.Range(-90, 90);
         rot3 = Random.Range(25, 90);
         rot4 = Random.Range(25, 90);
         GameObject blood2 = Instantiate(Resources.Load(bloodPath), new Vector3(newX, newY, newZ), Quaternion.Euler(rot4, rot2, rot3)) as GameObject;
+        dragon.gameTracker.AddBloodGameObject(blood2);
 
         rot2 = 180 + Random.Range(-90, 90);
         rot3 = Random.Range(25, 90);
         rot4 = Random.Range(25, 90);
         GameObject blood3 = Instantiate(Resources.Load(bloodPath), new Vector3(newX, newY, newZ), Quaternion.Euler(rot4, rot2, rot3)) as GameObject;
+        dragon.gameTracker.AddBloodGameObject(blood3);
     }    
 
     /// <summary>

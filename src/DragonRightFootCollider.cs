@@ -58,6 +58,7 @@ public class DragonRightFootCollider : MonoBehaviour {
 		}
 
 		GameObject bloodInstance = Instantiate(Resources.Load(bloodPath), new Vector3(x1,y1,z1) , Quaternion.Euler(0,pitch,0)) as GameObject;
+		dragon.gameTracker.AddBloodGameObject(bloodInstance);
 
 	}
 
@@ -81,6 +82,7 @@ public class DragonRightFootCollider : MonoBehaviour {
 		}
 		
 		GameObject bloodInstance = Instantiate(Resources.Load(bloodPath), new Vector3(x1,y1,z1) , Quaternion.Euler(0,pitch,0)) as GameObject;
+		dragon.gameTracker.AddBloodGameObject(bloodInstance);
 
 		// Integer Random.Range excludes the upper bound, so yaw1 lies in 90..269 and roll and
 		// pitch in 25..89.
@@ -89,18 +91,21 @@ public class DragonRightFootCollider : MonoBehaviour {
 		float pitch1 = Random.Range(25,90);
 		
 		GameObject bloodInstance1 = Instantiate(Resources.Load(bloodPath), new Vector3(x1,y1,z1) , Quaternion.Euler(pitch1,yaw1,roll1)) as GameObject;
+		dragon.gameTracker.AddBloodGameObject(bloodInstance1);
 
 		yaw1 = 180 + Random.Range(-90,90);
 		roll1 = Random.Range(25,90);
 		pitch1 = Random.Range(25,90);
 		
 		GameObject bloodInstance2 = Instantiate(Resources.Load(bloodPath), new Vector3(x1,y1,z1) , Quaternion.Euler(pitch1,yaw1,roll1)) as GameObject;
+		dragon.gameTracker.AddBloodGameObject(bloodInstance2);
 
 		yaw1 = 180 + Random.Range(-90,90);
 		roll1 = Random.Range(25,90);
 		pitch1 = Random.Range(25,90);
 		
 		GameObject bloodInstance3 = Instantiate(Resources.Load(bloodPath), new Vector3(x1,y1,z1) , Quaternion.Euler(pitch1,yaw1,roll1)) as GameObject;
+		dragon.gameTracker.AddBloodGameObject(bloodInstance3);
 		
 	}
 	

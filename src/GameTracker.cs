@@ -1975,7 +1975,7 @@ public class GameTracker : MonoBehaviour {
 
     public GameObject toBossButtons;
 
-    public string inappBosses = "com.example.zombiexr.bosses";
+    public string inappBosses = "com.jp.zombiexr.bosses";
 
     public XRLightController xRLightController;
     public XRCameraController xRCameraController;

@@ -48,6 +48,7 @@ public class ZombieArmCollider : MonoBehaviour {
 		}
 
 		GameObject inst = Instantiate(Resources.Load(bloodPath), new Vector3(startPositionX, startPositionY, startPositionZ), Quaternion.Euler(0f, yr, 0f)) as GameObject;
+		zombie.gameTracker.AddBloodGameObject(inst);
 
 	}
 
@@ -67,6 +68,7 @@ public class ZombieArmCollider : MonoBehaviour {
 		}
 
 		GameObject inst = Instantiate(Resources.Load(bloodPath), new Vector3(startPositionX, startPositionY, startPositionZ), Quaternion.Euler(0f, yr, 0f)) as GameObject; // 1
+		zombie.gameTracker.AddBloodGameObject(inst);
 
 		// Three extra sprays at random yaw 90..269 and tilts 25..89 on x and z make a heavier
 		// burst during finishing moves.
@@ -74,16 +76,19 @@ public class ZombieArmCollider : MonoBehaviour {
 		float r2 = UnityEngine.Random.Range(25, 90); // z turned
 		float r3 = UnityEngine.Random.Range(25, 90); // x turned
 		GameObject inst2 = Instantiate(Resources.Load(bloodPath), new Vector3(startPositionX, startPositionY, startPositionZ), Quaternion.Euler(r3, r1, r2)) as GameObject; // 1
+		zombie.gameTracker.AddBloodGameObject(inst2);
 
 		r1 = 180 + UnityEngine.Random.Range(-90, 90);
 		r2 = UnityEngine.Random.Range(25, 90);
 		r3 = UnityEngine.Random.Range(25, 90);
 		GameObject inst3 = Instantiate(Resources.Load(bloodPath), new Vector3(startPositionX, startPositionY, startPositionZ), Quaternion.Euler(r3, r1, r2)) as GameObject; // 1
+		zombie.gameTracker.AddBloodGameObject(inst3);
 
 		r1 = 180 + UnityEngine.Random.Range(-90, 90);
 		r2 = UnityEngine.Random.Range(25, 90);
 		r3 = UnityEngine.Random.Range(25, 90);
 		GameObject inst4 = Instantiate(Resources.Load(bloodPath), new Vector3(startPositionX, startPositionY, startPositionZ), Quaternion.Euler(r3, r1, r2)) as GameObject; // 1
+		zombie.gameTracker.AddBloodGameObject(inst4);
 
 	}
 

@@ -54,6 +54,7 @@ public class ZombieBodyCollider : MonoBehaviour {
             bx = bx - 0.36f;
         }
         GameObject clone = Instantiate(Resources.Load(bloodPath), new Vector3(bx, by, bz), Quaternion.Euler(0, ry, 0)) as GameObject;
+        zombie.gameTracker.AddBloodGameObject(clone);
     }
     private void outputBloodAdditional(Collision other)
     {
@@ -73,20 +74,24 @@ public class ZombieBodyCollider : MonoBehaviour {
             bx = bx - 0.36f;
         }
         GameObject clone = Instantiate(Resources.Load(bloodPath), new Vector3(bx, by, bz), Quaternion.Euler(0, ry, 0)) as GameObject;
+        zombie.gameTracker.AddBloodGameObject(clone);
         // Three extra splatters at random tilts: yaw 90 to 270, pitch and roll 25 to 90, so the
         // spray fans around the first one.
         float rand = 180 + UnityEngine.Random.Range(-90, 90);
         float randz = UnityEngine.Random.Range(25, 90);
         float randx = UnityEngine.Random.Range(25, 90);
         GameObject clone1 = Instantiate(Resources.Load(bloodPath), new Vector3(bx, by, bz), Quaternion.Euler(randx, rand, randz)) as GameObject;
+        zombie.gameTracker.AddBloodGameObject(clone1);
         rand = 180 + UnityEngine.Random.Range(-90, 90);
         randz = UnityEngine.Random.Range(25, 90);
         randx = UnityEngine.Random.Range(25, 90);
         GameObject clone2 = Instantiate(Resources.Load(bloodPath), new Vector3(bx, by, bz), Quaternion.Euler(randx, rand, randz)) as GameObject;
+        zombie.gameTracker.AddBloodGameObject(clone2);
         rand = 180 + UnityEngine.Random.Range(-90, 90);
         randz = UnityEngine.Random.Range(25, 90);
         randx = UnityEngine.Random.Range(25, 90);
         GameObject clone3 = Instantiate(Resources.Load(bloodPath), new Vector3(bx, by, bz), Quaternion.Euler(randx, rand, randz)) as GameObject;
+        zombie.gameTracker.AddBloodGameObject(clone3);
     }
 	private void OnCollisionEnter(Collision collision){
         // Contacts from other body colliders are ignored so the zombie's own parts never bleed on

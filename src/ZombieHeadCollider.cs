@@ -52,20 +52,24 @@ public class ZombieHeadCollider : MonoBehaviour {
             bx = bx - 0.36f;
         }
         GameObject clone = Instantiate(Resources.Load(bloodPath), new Vector3(bx, by, bz), Quaternion.Euler(0, ry, 0)) as GameObject;
+        zombie.gameTracker.AddBloodGameObject(clone);
         // Unlike the body and foot zones, every head splatter is four effects: one aligned plus
         // three random tilts.
         float rand = 180 + UnityEngine.Random.Range(-90, 90);
         float randz = UnityEngine.Random.Range(25, 90);
         float randx = UnityEngine.Random.Range(25, 90);
         GameObject clone1 = Instantiate(Resources.Load(bloodPath), new Vector3(bx, by, bz), Quaternion.Euler(randx, rand, randz)) as GameObject;
+        zombie.gameTracker.AddBloodGameObject(clone1);
         rand = 180 + UnityEngine.Random.Range(-90, 90);
         randz = UnityEngine.Random.Range(25, 90);
         randx = UnityEngine.Random.Range(25, 90);
         GameObject clone2 = Instantiate(Resources.Load(bloodPath), new Vector3(bx, by, bz), Quaternion.Euler(randx, rand, randz)) as GameObject;
+        zombie.gameTracker.AddBloodGameObject(clone2);
         rand = 180 + UnityEngine.Random.Range(-90, 90);
         randz = UnityEngine.Random.Range(25, 90);
         randx = UnityEngine.Random.Range(25, 90);
         GameObject clone3 = Instantiate(Resources.Load(bloodPath), new Vector3(bx, by, bz), Quaternion.Euler(randx, rand, randz)) as GameObject;
+        zombie.gameTracker.AddBloodGameObject(clone3);
     }
     private void OnTriggerEnter(Collider other)
     {
