@@ -67,6 +67,8 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 60f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
+        /// <summary>The objects of the loaded scene.</summary>
+        public static IEnumerable<GameObject> Objects => objects;
         internal class Invocation { public MonoBehaviour target; public string method; public float due, repeat; }
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -100,11 +102,10 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
+        /// <summary>A prefab: out of the scene, loaded by that path and copied by Instantiate.</summary>
         public static void RegisterResource(string path, GameObject prefab)
         {
-            prefab.isAsset = true;
-            objects.Remove(prefab);
-            foreach (Transform child in prefab.transform.children.ToArray()) RegisterResource(path + "/" + child.gameObject.name, child.gameObject);
+            foreach (GameObject g in Subtree(prefab)) { g.isAsset = true; objects.Remove(g); }
             Resources.registry[path] = prefab;
         }
 
@@ -167,6 +168,10 @@ namespace UnityEngine
         {
             MethodInfo m = Find(target.GetType(), name);
             if (m == null || m.GetParameters().Length != args.Length) return false;
+            ParameterInfo[] ps = m.GetParameters();
+            for (int i = 0; i < args.Length; i++)
+                if (args[i] is string text && ps[i].ParameterType != typeof(string))
+                    args[i] = Convert.ChangeType(text, ps[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
             try { m.Invoke(target, args); }
             catch (TargetInvocationException e)
             {
