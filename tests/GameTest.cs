@@ -39,6 +39,8 @@ public abstract class GameTest : IDisposable
     protected static WeaponManager Weapons => Get<WeaponManager>("WeaponManager");
     protected static Zombie Zombie(string name) => Get<Zombie>(name);
     protected static Animator Banner => Get<Animator>("BannerController");
+    /// <summary>The announcer clip played last (GameTracker's fifth AudioSource, the banner's).</summary>
+    protected static string Announced => Tracker.gameObject.GetComponents<AudioSource>()[4].clip?.name;
 
     /// <summary>From the init screen through the play button into the game, its first round begun.</summary>
     protected static void Play()
