@@ -77,6 +77,8 @@ public static class Scenes
                 value = new AudioClip(f.Name, 2f);
             else if (typeof(UnityEngine.Object).IsAssignableFrom(t))
                 value = Activator.CreateInstance(t);
+            if (value is Scrollbar bar)
+                bar.size = 1f;
             if (value != null)
                 f.SetValue(script, value);
         }
