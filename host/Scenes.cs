@@ -249,6 +249,8 @@ public static class Scenes
         weapons.meteorPrefabs = swarm.gameObject;
         weapons.helpGO = UI("helpGO", wm);
         weapons.helpStep02ToMoveVector = UI("helpStep02ToMoveVector", weapons.helpGO, typeof(UILineRenderer), typeof(Animator));
+        // The arrow starts where the axe is on the screen, in pixels.
+        weapons.helpStep02ToMoveVector.transform.position = new Vector3(540f, 300f, 0f);
         Fill(weapons, weapons.helpGO, "helpStep");
         Fill(weapons);
 

@@ -85,6 +85,8 @@ public class PlayerTests : GameTest
         Do("click GameTracker/slowMotionBTN", "frames 20");
         Assert.InRange(Time.timeScale, 0.27f, 0.33f);
         Assert.Equal(Time.timeScale, music.pitch);
+        Assert.Equal(Time.timeScale, Get<AudioSource>("zombie0/fire").pitch);
+        Assert.Equal(Time.timeScale, Get<AudioSource>("axe0").pitch);
         Do("click GameTracker/slowMotionBTN", "frames 20");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1f, music.pitch);
