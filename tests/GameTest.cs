@@ -56,6 +56,16 @@ public abstract class GameTest : IDisposable
     protected static void Swipe() =>
         Do("touch Began 540 300", "frames 1", "touch Moved 540 600", "frames 1", "touch Ended 540 900", "frames 1");
 
+    /// <summary>What the program prints while it does this.</summary>
+    protected static string Capture(Action act)
+    {
+        TextWriter old = Console.Out;
+        var text = new StringWriter();
+        Console.SetOut(text);
+        try { act(); } finally { Console.SetOut(old); }
+        return text.ToString();
+    }
+
     public void Dispose()
     {
         File.Delete(prefs);

@@ -7,14 +7,6 @@ using Xunit;
 
 public class InitTests : GameTest
 {
-    static string Output(Action act)
-    {
-        TextWriter old = Console.Out;
-        var text = new StringWriter();
-        Console.SetOut(text);
-        try { act(); } finally { Console.SetOut(old); }
-        return text.ToString();
-    }
 
     [Fact]
     public void BackdropTakesTheBackCameraAndFitsItsAspect()
@@ -90,7 +82,7 @@ public class InitTests : GameTest
     public void BuyingBeforeTheStoreIsReadyBuysNothing()
     {
         Do("frames 1");
-        string log = Output(() => Do("click Purchaser/buyButtonGO", "frames 1"));
+        string log = Capture(() => Do("click Purchaser/buyButtonGO", "frames 1"));
         Assert.Contains("BuyProductID FAIL. Not initialized.", log);
         Assert.DoesNotContain("OnPurchaseFailed", log);
         Assert.True(Obj("Purchaser/waitingWindow").activeSelf);
@@ -100,7 +92,7 @@ public class InitTests : GameTest
     public void RestoreIsNotSupportedOnThisPlatform()
     {
         Do("frames 2");
-        string log = Output(() => Do("click Purchaser/buyButtonRESTORE", "frames 1"));
+        string log = Capture(() => Do("click Purchaser/buyButtonRESTORE", "frames 1"));
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = LinuxPlayer", log);
     }
 

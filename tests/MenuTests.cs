@@ -196,13 +196,4 @@ public class MenuTests : GameTest
         Assert.Equal(new Vector3(0f, 27f, 0f), Obj("MainCamera").transform.position);
         Assert.Equal(0f, Obj("MainCamera").transform.eulerAngles.y, 3);
     }
-
-    internal static string Capture(System.Action act)
-    {
-        var old = System.Console.Out;
-        var text = new System.IO.StringWriter();
-        System.Console.SetOut(text);
-        try { act(); } finally { System.Console.SetOut(old); }
-        return text.ToString();
-    }
 }

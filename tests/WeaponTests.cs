@@ -139,13 +139,4 @@ public class WeaponTests : GameTest
         Seconds(15f);
         Assert.False(Obj("MeteorSwarm").activeSelf);
     }
-
-    static string Capture(System.Action act)
-    {
-        var old = System.Console.Out;
-        var text = new System.IO.StringWriter();
-        System.Console.SetOut(text);
-        try { act(); } finally { System.Console.SetOut(old); }
-        return text.ToString();
-    }
 }
