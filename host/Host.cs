@@ -127,7 +127,8 @@ public static class Host
     static void Set(string path, string typeAndMember, string text)
     {
         var (target, member) = Member(path, typeAndMember);
-        if (target.GetType().Assembly != typeof(GameObject).Assembly || target is GameObject)
+        bool camera = typeAndMember.StartsWith("Transform.") && Find(path).GetComponent<Camera>() != null;
+        if (!camera && typeAndMember != "Slider.value" && typeAndMember != "Renderer.isVisible")
         {
             Console.WriteLine("refused: set " + typeAndMember + " is not a device's or user's");
             return;

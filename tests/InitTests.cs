@@ -44,14 +44,19 @@ public class InitTests : GameTest
     }
 
     [Fact]
-    public void UnpaidPurchaseFailsAndHidesTheWaitingWindow()
+    public void UnpaidPurchasesFailAndHideTheWaitingWindow()
     {
-        Do("frames 2", "click Purchaser/buyButtonBossesGO");
-        Assert.True(Obj("Purchaser/waitingWindow").activeSelf);
-        Do("frames 1");
-        Assert.False(Obj("Purchaser/waitingWindow").activeSelf);
-        Assert.True(Obj("Purchaser/buyButtonBossesGO").activeSelf);
-        Assert.Equal(0, PlayerPrefs.GetInt("com.jp.zombiexr.bosses"));
+        Do("frames 2");
+        foreach (string button in new[] { "buyButtonGO", "buyButtonBossesGO", "buyButton600RocketGO", "buyAllButtonGO" })
+        {
+            Do("click Purchaser/" + button);
+            Assert.True(Obj("Purchaser/waitingWindow").activeSelf);
+            Assert.Contains("PaymentDeclined", Capture(() => Do("frames 1")));
+            Assert.False(Obj("Purchaser/waitingWindow").activeSelf);
+            Assert.True(Obj("Purchaser/" + button).activeSelf);
+        }
+        foreach (string key in new[] { "fireaxe", "bosses", "rocket600", "enableall" })
+            Assert.Equal(0, PlayerPrefs.GetInt("com.jp.zombiexr." + key));
     }
 
     [Fact]

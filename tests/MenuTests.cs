@@ -167,11 +167,15 @@ public class MenuTests : GameTest
     public void DetectSunOffRestoresTheLight()
     {
         Play();
-        Vector3 stored = Obj("GameTracker/sunlightControllerTransform").transform.eulerAngles;
-        Do("set GameTracker/detectSunTGL Toggle.isOn true", "set GameTracker/sunlightControllerTransform Transform.rotation 30,60,0");
-        Do("set GameTracker/detectSunTGL Toggle.isOn false");
+        // The toggle is never shown, so the test flips it itself.
+        Transform sun = Obj("GameTracker/sunlightControllerTransform").transform;
+        Vector3 stored = sun.eulerAngles;
+        Get<Toggle>("GameTracker/detectSunTGL").isOn = true;
+        sun.eulerAngles = new Vector3(30f, 60f, 0f);
+        Get<Toggle>("GameTracker/detectSunTGL").isOn = false;
         Assert.False(Tracker.detectSun);
-        Assert.Equal(stored, Obj("GameTracker/sunlightControllerTransform").transform.eulerAngles);
+        Assert.Equal(stored, sun.eulerAngles);
+        Assert.StartsWith("refused", Capture(() => Do("set GameTracker/detectSunTGL Toggle.isOn true")));
     }
 
     [Fact]

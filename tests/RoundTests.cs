@@ -57,6 +57,19 @@ public class RoundTests : GameTest
         Assert.Equal(1f, Tracker.respownWeaponTime);
     }
 
+    [Fact]
+    public void RoundEndedWhileDeadShowsTheLoseBanner()
+    {
+        Play();
+        Kill(9);
+        for (int i = 0; i < 201; i++) Do("collide zombie0/body MainCamera/MyHealthCollider");
+        Assert.Equal("youDeadClip", Announced);
+        Seconds(2f);
+        Kill(1);
+        Assert.True(Banner.GetBool("youLose"));
+        Assert.False(Banner.GetBool("youWin"));
+    }
+
     [Theory]
     [InlineData("toStartLevel24", 2, new[] { "zombieBossSubZero" }, new[] { "zombieBoss", "zombieBoss2", "redDragon" })]
     [InlineData("toStartLevel34", 3, new[] { "redDragon" }, new[] { "zombieBoss", "zombieBossSubZero", "zombieBoss2" })]

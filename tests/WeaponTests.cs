@@ -42,6 +42,18 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
+    public void SkySwitchPutsTheThrownAxeBackInHand()
+    {
+        Play();
+        Swipe();
+        Do("click GameTracker/switchSkyBTN", "frames 1");
+        Assert.True(Obj("axe0").activeSelf);
+        Assert.False(Thrown("axe0"));
+        Swipe();
+        Assert.True(Thrown("axe0"));
+    }
+
+    [Fact]
     public void TapsDownSwipesAndTouchesOnTheUIThrowNothing()
     {
         Play();
