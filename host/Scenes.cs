@@ -230,7 +230,7 @@ public static class Scenes
         weapons.pokeballgo = axes;
         foreach (GameObject axe in axes)
             axe.GetComponent<Pokeball>().weaponManager = weapons;
-        var launcher = new GameObject("RocketLauncher", typeof(Animator), typeof(Collider)).AddComponent<RocketLauncher>();
+        var launcher = Child("RocketLauncher", cameraGO, typeof(Animator), typeof(Collider)).AddComponent<RocketLauncher>();
         launcher.tag = "RocketLauncherCollider";
         launcher.weaponManager = weapons;
         launcher.rocket = Rocket("Rocket");
