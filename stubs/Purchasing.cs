@@ -21,9 +21,9 @@ namespace UnityEngine.Purchasing.Security
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { NonConsumable }
+    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
     public enum PurchaseProcessingResult { Complete, Pending }
 
     public static class AppleAppStore { public const string Name = "AppleAppStore"; }

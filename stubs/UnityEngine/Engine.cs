@@ -164,7 +164,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a method by name, as Unity sends its messages; false when there is none.</summary>
-        public static bool Call(object target, string name, params object[] args)
+        internal static bool Call(object target, string name, params object[] args)
         {
             MethodInfo m = Find(target.GetType(), name);
             if (m == null || m.GetParameters().Length != args.Length) return false;
