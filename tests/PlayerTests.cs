@@ -5,7 +5,7 @@ using Xunit;
 
 public class PlayerTests : GameTest
 {
-    static void Hit(int times)
+    internal static void Hit(int times)
     {
         for (int i = 0; i < times; i++) Do("collide zombie0/body MainCamera/MyHealthCollider", "frames 1");
     }

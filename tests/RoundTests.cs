@@ -62,7 +62,7 @@ public class RoundTests : GameTest
     {
         Play();
         Kill(9);
-        for (int i = 0; i < 201; i++) Do("collide zombie0/body MainCamera/MyHealthCollider");
+        PlayerTests.Hit(201);
         Assert.Equal("youDeadClip", Announced);
         Seconds(2f);
         Kill(1);
