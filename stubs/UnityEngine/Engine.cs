@@ -277,11 +277,11 @@ namespace UnityEngine
         /// <summary>The fingers on the screen from now on; Began and Moved turn Stationary after a frame, Ended lifts.</summary>
         public static void SetTouches(params Touch[] fingers)
         {
-            foreach (int i in Enumerable.Range(0, fingers.Length))
+            for (int i = 0; i < fingers.Length; i++)
             {
-                Touch old = Input.touches.FirstOrDefault(t => t.fingerId == fingers[i].fingerId);
-                bool had = Input.touches.Any(t => t.fingerId == fingers[i].fingerId);
-                fingers[i].deltaPosition = had ? fingers[i].position - old.position : new Vector2(0, 0);
+                int id = fingers[i].fingerId;
+                int old = Array.FindIndex(Input.touches, t => t.fingerId == id);
+                fingers[i].deltaPosition = old >= 0 ? fingers[i].position - Input.touches[old].position : new Vector2(0, 0);
             }
             Input.touches = fingers;
         }
