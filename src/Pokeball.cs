@@ -45,6 +45,9 @@ public class Pokeball : MonoBehaviour
 
     public void Reset()
     {
+        // A fresh axe: what an earlier throw still had pending is dropped.
+        CancelInvoke("nextAxe");
+        CancelInvoke("hideAxe");
         rbody.velocity = Vector3.zero;
         loop.stopAudioLoop();
         isFire = false;

@@ -49,6 +49,23 @@ public class WeaponTests : GameTest
         Do("click GameTracker/switchSkyBTN", "frames 1");
         Assert.True(Obj("axe0").activeSelf);
         Assert.False(Thrown("axe0"));
+        Seconds(1.6f);
+        Assert.False(Obj("axe1").activeSelf);
+        Swipe();
+        Assert.True(Thrown("axe0"));
+    }
+
+    [Fact]
+    public void AxeBackFromTheLauncherStaysInHandUntilThrown()
+    {
+        Play();
+        RoundTests.Kill(6);
+        Swipe();
+        Do("click WeaponManager/switchWeaponBTRocket");
+        Seconds(2f);
+        Do("click WeaponManager/switchWeaponBTAxe");
+        Seconds(3f);
+        Assert.True(Obj("axe0").activeSelf);
         Swipe();
         Assert.True(Thrown("axe0"));
     }
