@@ -73,8 +73,8 @@ public static class Host
     public static bool Click(string path)
     {
         GameObject go = Engine.Find(path);
-        Selectable control = go?.GetComponent<Selectable>();
-        if (control == null || !go.activeInHierarchy || !control.enabled || !control.interactable)
+        Selectable control = Usable(go);
+        if (control == null)
         {
             Console.WriteLine("refused: click " + path);
             return false;
@@ -83,6 +83,13 @@ public static class Host
         if (control is Toggle toggle) toggle.isOn = !toggle.isOn;
         else ((Button)control).onClick.Invoke();
         return true;
+    }
+
+    /// <summary>The control of an object as a user can reach it: null while hidden, disabled or not interactable.</summary>
+    static Selectable Usable(GameObject go)
+    {
+        Selectable control = go?.GetComponent<Selectable>();
+        return control != null && go.activeInHierarchy && control.enabled && control.interactable ? control : null;
     }
 
     static (object target, MemberInfo member) Member(string path, string typeAndMember)
@@ -105,13 +112,12 @@ public static class Host
     static void Get(string path, string typeAndMember)
     {
         var (target, member) = Member(path, typeAndMember);
-        object value = member switch
+        if (member is MethodInfo)
         {
-            FieldInfo f => f.GetValue(target),
-            PropertyInfo p => p.GetValue(target),
-            MethodInfo m => m.Invoke(target, null),
-            _ => null,
-        };
+            Console.WriteLine("refused: get " + typeAndMember + " is a method");
+            return;
+        }
+        object value = member is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)member).GetValue(target);
         Console.WriteLine(path + " " + typeAndMember + " = " + Format(value));
     }
 
@@ -131,6 +137,11 @@ public static class Host
         if (!camera && typeAndMember != "Slider.value" && typeAndMember != "Renderer.isVisible")
         {
             Console.WriteLine("refused: set " + typeAndMember + " is not a device's or user's");
+            return;
+        }
+        if (typeAndMember == "Slider.value" && Usable(Find(path)) == null)
+        {
+            Console.WriteLine("refused: set " + path);
             return;
         }
         Type type = member is FieldInfo f ? f.FieldType : ((PropertyInfo)member).PropertyType;

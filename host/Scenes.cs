@@ -223,7 +223,7 @@ public static class Scenes
         tracker.bloodSplatter = new GameObject("BloodSplatter").AddComponent<BloodSplatter>();
         Fill(tracker.bloodSplatter);
 
-        var weapons = new GameObject("WeaponManager").AddComponent<WeaponManager>();
+        var weapons = new GameObject("WeaponManager", typeof(Animator)).AddComponent<WeaponManager>();
         GameObject wm = weapons.gameObject;
         tracker.weaponManager = weapons;
         weapons.gameTracker = tracker;
@@ -308,6 +308,7 @@ public static class Scenes
         tracker.resize_slomo = Button("slowMotionBTN", gt, tracker.toSlowMotion);
         Button("switchSkyBTN", gt, tracker.switchSky);
         Button("recenterBTN", gt, tracker.recenterXR);
+        Button("switchSFXBTN", gt, tracker.switchSFX);
         tracker.toBossButtons = UI("toBossButtons", gt);
         Button("toStartLevel14", tracker.toBossButtons, tracker.toStartLevel14);
         Button("toStartLevel24", tracker.toBossButtons, tracker.toStartLevel24);

@@ -48,7 +48,9 @@ public class MenuTests : GameTest
         Assert.Equal(0.75f / 5f, Music.volume, 4);
         Do("click GameTracker/buttonPlay");
         Assert.Equal(0.3f, Music.volume, 4);
-        Do("set GameTracker/shadowSlider Slider.value 0.4");
+        // The shadow slider is never shown: a user cannot move it, so the test moves it itself.
+        Assert.StartsWith("refused", Capture(() => Do("set GameTracker/shadowSlider Slider.value 0.4")));
+        Get<Slider>("GameTracker/shadowSlider").value = 0.4f;
         Assert.Equal(0.4f, Get<Light>("directionalLight").shadowStrength, 4);
     }
 

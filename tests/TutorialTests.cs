@@ -42,6 +42,8 @@ public class TutorialTests : GameTest
         RoundTests.Kill(1);
         Assert.True(Weapons.enableSuperWeaponHelp);
         Assert.False(Weapons.enableWeaponHelp);
+        Do("event WeaponManager uiManualStep1SuperMovieBackToRight");
+        Assert.True(Obj("WeaponManager/helpGO/helpStep04ToRotateRight").activeSelf);
         RoundTests.Kill(3);
         Assert.False(Tracker.showHowToPlay);
         Assert.False(Zombie("zombie0").enableZombieDetect);
