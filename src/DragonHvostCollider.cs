@@ -109,8 +109,8 @@ public class DragonHvostCollider : MonoBehaviour {
 
     /// <summary>
     /// Objects tagged BodyColliderMy are ignored completely, with no blood and no sound. Any other
-    /// tag except meteor and Fireball must carry a Pokeball component, because its isFire is read
-    /// directly. dragon and its gameTracker must be assigned.
+    /// tag except meteor and Fireball burns only from a burning Pokeball; an object without one,
+    /// such as the floor, only plays the hit sound. dragon and its gameTracker must be assigned.
     /// </summary>
     void OnCollisionEnter(Collision collision) {
 
@@ -148,7 +148,7 @@ public class DragonHvostCollider : MonoBehaviour {
             } else {
                 
                 // ... или поджечь при огненном снаряде, иначе только звук попадания ...
-                if (collision.gameObject.GetComponent<Pokeball>().isFire) {
+                if (collision.gameObject.GetComponent<Pokeball>() != null && collision.gameObject.GetComponent<Pokeball>().isFire) {
                     dragon.BeginFireEffectHvost();
                     dragon.playHitSound(true);
                 } else {

@@ -107,9 +107,9 @@ public class DragonLeftArmCollider : MonoBehaviour {
     }    
 
     /// <summary>
-    /// A BodyColliderMy hit does nothing. Every other tag apart from meteor and Fireball needs a
-    /// Pokeball component, since isFire is read from it directly. dragon and dragon.gameTracker
-    /// must be set.
+    /// A BodyColliderMy hit does nothing. Every other tag apart from meteor and Fireball burns only
+    /// from a burning Pokeball; an object without one, such as the floor, only plays the hit sound.
+    /// dragon and dragon.gameTracker must be set.
     /// </summary>
     void OnCollisionEnter(Collision collision) {
 
@@ -146,7 +146,7 @@ public class DragonLeftArmCollider : MonoBehaviour {
             } else {
                 
                 // ... или поджечь при огненном снаряде, иначе только звук попадания ...
-                if (collision.gameObject.GetComponent<Pokeball>().isFire) {
+                if (collision.gameObject.GetComponent<Pokeball>() != null && collision.gameObject.GetComponent<Pokeball>().isFire) {
                     dragon.BeginFireEffectLeftArm();
                     dragon.playHitSound(true);
                 } else {

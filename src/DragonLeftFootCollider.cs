@@ -142,9 +142,9 @@ public class DragonLeftFootCollider : MonoBehaviour {
 				
 			}else
 			{
-				// Anything not tagged meteor or Fireball is expected to carry a Pokeball
-				// component; without one this line throws.
-				if(collision.gameObject.GetComponent<Pokeball>().isFire == true)
+				// Anything not tagged meteor or Fireball burns only from a burning Pokeball; an
+				// object without one, such as the floor, only plays the hit sound.
+				if(collision.gameObject.GetComponent<Pokeball>() != null && collision.gameObject.GetComponent<Pokeball>().isFire == true)
 				{
 					dragon.BeginFireEffectLeftFoot();
 					dragon.playHitSound(true);

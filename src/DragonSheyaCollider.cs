@@ -139,8 +139,8 @@ public class DragonSheyaCollider : MonoBehaviour {
 				
 			}else
 			{
-				// Any other hitter must carry a Pokeball component, or this line throws.
-				if(collision.gameObject.GetComponent<Pokeball>().isFire == true)
+				// A hitter without a Pokeball component, such as the floor, only plays the hit sound.
+				if(collision.gameObject.GetComponent<Pokeball>() != null && collision.gameObject.GetComponent<Pokeball>().isFire == true)
 				{
 					dragon.BeginFireEffectSheya();
 					dragon.playHitSound(true);

@@ -2110,8 +2110,9 @@ public class GameTracker : MonoBehaviour {
         clickSound.Play();
         cheatCodeBTN.SetActive(true);
         // timeScale 0 freezes the round timer, slow-motion ramps and every pending Invoke until
-        // toPlay.
+        // toPlay. A ramp up is dropped, or it would raise timeScale from 0 while paused.
         Time.timeScale = 0.0f;
+        toSlowMoUp = false;
 
         pauseBack.SetActive(true);
         buttonPlay.SetActive(true);
@@ -2149,12 +2150,15 @@ public class GameTracker : MonoBehaviour {
         isPause = false;
         clickSound.Play();
         // Resuming always returns to full speed and forgets slow-motion and tinnitus state. The
-        // pending tinnitus exit is cancelled because speed is already reset.
+        // pending tinnitus exit is cancelled because speed is already reset. Slow motion also
+        // left a shorter physics step and lower pitch, which toSlowMotionStop restores.
         Time.timeScale = 1.0f;
         cheatCodeBTN.SetActive(false);
         pauseBack.SetActive(false);
         toSlowMo = false;
         isTinnitus = false;
+        if (Time.fixedDeltaTime < 0.02f)
+            toSlowMotionStop();
 
         buttonPlay.SetActive(false);
         buttonPause.SetActive(true);

@@ -22,7 +22,8 @@ public class GifAnimator : MonoBehaviour
 
         if(currentImage == frames.Length-1)
         {
-            currentImage = 0;
+            // The increment below brings it back to frame 0.
+            currentImage = -1;
         }
             
         currentImage ++;

@@ -63,4 +63,11 @@ public class PlaceRingCamera : MonoBehaviour
         background.rectTransform.localEulerAngles = new Vector3(0, 0, orient);
 
     }
+
+    // The device camera is released when the init scene goes.
+    void OnDestroy()
+    {
+        if (backCam != null)
+            backCam.Stop();
+    }
 }

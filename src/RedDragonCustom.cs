@@ -281,6 +281,7 @@ public class RedDragonCustom : MonoBehaviour {
         hitSound.pitch = Time.timeScale;
         hitHeadSound.pitch = Time.timeScale;
         eventSound.pitch = Time.timeScale;
+        eventSound2.pitch = Time.timeScale;
         bodyFirePrefabs.GetComponent<FireBaseScript>().toPitchSounds();
         sheyaFirePrefabs.GetComponent<FireBaseScript>().toPitchSounds();
         hvostFirePrefabs.GetComponent<FireBaseScript>().toPitchSounds();
@@ -625,6 +626,7 @@ public class RedDragonCustom : MonoBehaviour {
     }
 
     private void isDeadStopAllInvoke() {
+        try { CancelInvoke("stopToLandAnimation"); } catch (Exception) { }
         try { CancelInvoke("demoShow01"); } catch (Exception) { }
         try { CancelInvoke("demoShow02"); } catch (Exception) { }
         try { CancelInvoke("demoShowFireDragon"); } catch (Exception) { }

@@ -865,7 +865,7 @@ public class Zombie : MonoBehaviour {
 	}
 
 	public void HideFoot(string part){
-		if (isHaveABodyParts == true){
+		if (isFourWayFoot == true){
 			if (part == "footDownR"){
 				footDownR.SetActive(false);
 				footDownRBlood.GetComponent<BloodBodyPart>().toBlood();

@@ -131,7 +131,7 @@ public class ZombieArmCollider : MonoBehaviour {
 					}
 					zombie.playHitSound(false);
 				}
-			}else if(collision.gameObject.GetComponent<Pokeball>().isFire == true){
+			}else if(collision.gameObject.GetComponent<Pokeball>() != null && collision.gameObject.GetComponent<Pokeball>().isFire == true){
 				zombie.BeginFireEffect();
 				zombie.playHitSound(true);
 			}else{

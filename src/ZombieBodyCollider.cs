@@ -150,9 +150,9 @@ public class ZombieBodyCollider : MonoBehaviour {
                 else
                 {
 
-                    // Any other tagged object must carry a Pokeball component, or GetComponent
-                    // returns null and this line throws.
-                    if (collision.gameObject.GetComponent<Pokeball>().isFire) {  
+                    // Any other object burns the zombie only as a burning Pokeball; one without a
+                    // Pokeball component, such as the floor, only plays the hit sound.
+                    if (collision.gameObject.GetComponent<Pokeball>() != null && collision.gameObject.GetComponent<Pokeball>().isFire) {  
 
                         zombie.BeginFireEffect();
                         zombie.playHitSound(true);

@@ -145,9 +145,9 @@ public class ZombieFootCollider : MonoBehaviour {
                 else
                 {
 
-                    // Non-rocket, non-fire hits are assumed to carry a Pokeball; without one this
-                    // throws.
-                    if (collision.gameObject.GetComponent<Pokeball>().isFire) {
+                    // Non-rocket, non-fire hits burn only from a burning Pokeball; without one, as
+                    // from the floor, only the hit sound plays.
+                    if (collision.gameObject.GetComponent<Pokeball>() != null && collision.gameObject.GetComponent<Pokeball>().isFire) {
 
                         zombie.BeginFireEffect();
                         zombie.playHitSound(true);

@@ -137,8 +137,8 @@ public class ZombieHeadCollider : MonoBehaviour {
                 else
                 {
 
-                    // Throws if the colliding object has no Pokeball component.
-                    if (collision.gameObject.GetComponent<Pokeball>().isFire) {
+                    // An object without a Pokeball component, such as the floor, only plays the hit sound.
+                    if (collision.gameObject.GetComponent<Pokeball>() != null && collision.gameObject.GetComponent<Pokeball>().isFire) {
 
                         zombie.BeginFireEffect();
                         zombie.playHeadHitSound(true);

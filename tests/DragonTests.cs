@@ -56,6 +56,30 @@ public class DragonTests : GameTest
     }
 
     [Fact]
+    public void DragonKilledWhileLandingDoesNotGoOnWithItsShow()
+    {
+        ToDragonRound();
+        for (int i = 0; i < 240 && !Get<Animator>("redDragon").GetBool("Lands"); i++) Do("frames 15");
+        KillDragon();
+        Assert.True(Dragon.isDead);
+        Seconds(3.9f);
+        Assert.False(Get<Animator>("redDragon").GetBool("BattleStance"));
+        Assert.True(Get<Animator>("redDragon").GetBool("Die"));
+    }
+
+    [Fact]
+    public void PartsTouchingTheFloorPlayAHitSound()
+    {
+        ToDragonRound();
+        foreach (string part in new[] { "DragonLeftArm", "DragonRightArm", "DragonLeftFoot", "DragonRightFoot", "DragonSheya", "DragonHvost" })
+        {
+            Do("collide redDragon/" + part + " floor");
+            Assert.Contains(Obj("redDragon").GetComponents<AudioSource>(), a => a.isPlaying && a.clip.name.StartsWith("hitSoundClip"));
+            Do("frames 150");
+        }
+    }
+
+    [Fact]
     public void DragonKilledMoreThanItsLivesGoesIntoPrefatality()
     {
         ToDragonRound();

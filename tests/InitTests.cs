@@ -37,7 +37,10 @@ public class InitTests : GameTest
     [Fact]
     public void PlayButtonLoadsMain()
     {
-        Do("frames 2", "click PlaceRing/playButton", "frames 1");
+        Do("frames 2");
+        var backCam = (WebCamTexture)Get<PlaceRingCamera>("PlaceRingCamera").background.texture;
+        Do("click PlaceRing/playButton", "frames 1");
+        Assert.False(backCam.isPlaying);
         Assert.Equal("Main", Engine.activeScene);
         Assert.NotNull(Obj("GameTracker"));
         Assert.Null(Obj("PlaceRingCamera"));
@@ -109,6 +112,6 @@ public class InitTests : GameTest
         Seconds(0.15f);
         Assert.Same(gif.frames[1], gif.explosion.sprite);
         Seconds(0.3f);
-        Assert.Same(gif.frames[1], gif.explosion.sprite);
+        Assert.Same(gif.frames[0], gif.explosion.sprite);
     }
 }

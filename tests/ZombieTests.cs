@@ -50,6 +50,17 @@ public class ZombieTests : GameTest
     }
 
     [Fact]
+    public void PartsTouchingTheFloorPlayTheirHitSounds()
+    {
+        Play();
+        foreach (string part in new[] { "head", "body", "upperarmR", "footDownR" })
+            Do("collide zombie0/" + part + " floor");
+        AudioSource[] sounds = Obj("zombie0").GetComponents<AudioSource>();
+        Assert.Contains(sounds, a => a.isPlaying && a.clip.name.StartsWith("hitSoundClip"));
+        Assert.Contains(sounds, a => a.isPlaying && a.clip.name.StartsWith("hitHeadSoundClip"));
+    }
+
+    [Fact]
     public void BossTakesATenthOfEachHit()
     {
         RoundTests.PlayWithBosses();

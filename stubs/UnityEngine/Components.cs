@@ -146,6 +146,7 @@ namespace UnityEngine
             height = requestedHeight;
         }
         public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
     }
 
     public static class Screen

@@ -257,6 +257,8 @@ namespace UnityEngine
         {
             foreach (GameObject g in Subtree(go).ToArray())
             {
+                foreach (Component c in g.components.ToArray())
+                    if (awoken.Contains(c)) Call(c, "OnDestroy");
                 g.destroyed = true;
                 objects.Remove(g);
                 invokes.RemoveAll(i => i.target.gameObject == g);
