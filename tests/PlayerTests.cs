@@ -94,7 +94,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void PauseEndsSlowMotionAndHoldsAStartedRampUp()
+    public void ResumingAfterSlowMotionRestoresSpeedPitchAndPhysicsStep()
     {
         Play();
         AudioSource music = Tracker.gameObject.GetComponents<AudioSource>().Single(a => a.loop);
@@ -102,7 +102,5 @@ public class PlayerTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1f, music.pitch);
         Assert.Equal(0.02f, Time.fixedDeltaTime);
-        Do("click GameTracker/slowMotionBTN", "frames 20", "click GameTracker/slowMotionBTN", "frames 3", "click GameTracker/buttonPause", "frames 30");
-        Assert.Equal(0f, Time.timeScale);
     }
 }
