@@ -91,13 +91,8 @@ public class PlayerTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1f, music.pitch);
         Assert.Equal(0.02f, Time.fixedDeltaTime);
-    }
 
-    [Fact]
-    public void ResumingAfterSlowMotionRestoresSpeedPitchAndPhysicsStep()
-    {
-        Play();
-        AudioSource music = Tracker.gameObject.GetComponents<AudioSource>().Single(a => a.loop);
+        // A pause and resume in slow motion also brings it all back.
         Do("click GameTracker/slowMotionBTN", "frames 20", "click GameTracker/buttonPause", "click GameTracker/buttonPlay");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1f, music.pitch);
