@@ -15,7 +15,7 @@ public class DragonLeftFootCollider : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		rbody = gameObject.GetComponent<Rigidbody> () as Rigidbody;
+		rbody = gameObject.GetComponent<Rigidbody> ();
 		bloodPath = "Sfx/FX_BloodSplatter_2";
 
 		// Blue is checked after green, so if both flags are set the blue splatter wins.

@@ -15,7 +15,7 @@ public class DragonRightFootCollider : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		rbody = gameObject.GetComponent<Rigidbody> () as Rigidbody;
+		rbody = gameObject.GetComponent<Rigidbody> ();
 		bloodPath = "Sfx/FX_BloodSplatter_2";
 
 		if(isGreenBlood)

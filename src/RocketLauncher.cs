@@ -120,11 +120,11 @@ public class RocketLauncher : MonoBehaviour
         
         if (fatality)
         {
-            currentPrefabObject = (GameObject)Instantiate(rocketFatality);
+            currentPrefabObject = Instantiate(rocketFatality);
         }
         else
         {
-            currentPrefabObject = (GameObject)Instantiate(rocket);
+            currentPrefabObject = Instantiate(rocket);
         }
         currentPrefabScript = currentPrefabObject.GetComponent<DigitalRuby.PyroParticles.FireConstantBaseScript>();
 

@@ -581,7 +581,7 @@ public class WeaponManager : MonoBehaviour
     {
         // Fill ratio can exceed 1 when points pass the cost; e.g. 9/6 is 1.5, and at 1 or more the
         // button enables.
-        float filledValue = (((float)totalPointFireAxe)) / (((float)pointToFireAxe));
+        float filledValue = (float)totalPointFireAxe / pointToFireAxe;
         fireAxeFilled.fillAmount = filledValue;
         if( filledValue >= 1.0f )
         {
