@@ -162,6 +162,6 @@ public class DragonHvostCollider : MonoBehaviour {
     private void createExplosionParticle(Collision other) {
         
         // Integer range gives a random yaw from 0 to 359 degrees.
-        GameObject boom = Instantiate(Resources.Load("Sfx/ExplosionFireScale"), other.transform.position, Quaternion.Euler(0, 180 + Random.Range(-180, 180), 0)) as GameObject;
+        Instantiate(Resources.Load("Sfx/ExplosionFireScale"), other.transform.position, Quaternion.Euler(0, 180 + Random.Range(-180, 180), 0));
     }
 }

@@ -160,6 +160,6 @@ public class DragonLeftArmCollider : MonoBehaviour {
     private void createExplosionParticle(Collision other) {
         
         // Yaw is random from 0 to 359 degrees.
-        GameObject boom = Instantiate(Resources.Load("Sfx/ExplosionFireScale"), other.transform.position, Quaternion.Euler(0, 180 + Random.Range(-180, 180), 0)) as GameObject;
+        Instantiate(Resources.Load("Sfx/ExplosionFireScale"), other.transform.position, Quaternion.Euler(0, 180 + Random.Range(-180, 180), 0));
     }
 }

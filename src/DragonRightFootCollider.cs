@@ -156,6 +156,6 @@ public class DragonRightFootCollider : MonoBehaviour {
 	void createExplosionParticle(Collision other)
 	{
 		
-		GameObject explosionInstance = Instantiate(Resources.Load("Sfx/ExplosionFireScale"), other.transform.position , Quaternion.Euler(0,180+Random.Range(-180,180),0)) as GameObject;
+		Instantiate(Resources.Load("Sfx/ExplosionFireScale"), other.transform.position , Quaternion.Euler(0,180+Random.Range(-180,180),0));
 	}
 }

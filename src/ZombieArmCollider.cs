@@ -145,8 +145,8 @@ public class ZombieArmCollider : MonoBehaviour {
 
 	private void createExplosionParticle(Collision other){
 
-		GameObject inst = Instantiate (Resources.Load ("Sfx/ExplosionFireScale"), other.transform.position, 
-			Quaternion.Euler (0, 180 + UnityEngine.Random.Range (-180, 180), 0)) as GameObject;
+		Instantiate (Resources.Load ("Sfx/ExplosionFireScale"), other.transform.position, 
+			Quaternion.Euler (0, 180 + UnityEngine.Random.Range (-180, 180), 0));
 	}
 
 }

@@ -169,7 +169,7 @@ public class ZombieBodyCollider : MonoBehaviour {
     {
         string path = "Sfx/ExplosionFireScale";
         // Random yaw between 0 and 360 degrees, so explosions do not all look the same.
-        GameObject clone7 = Instantiate(Resources.Load(path), other.transform.position, Quaternion.Euler(0, 180 + UnityEngine.Random.Range(-180, 180), 0)) as GameObject;
+        Instantiate(Resources.Load(path), other.transform.position, Quaternion.Euler(0, 180 + UnityEngine.Random.Range(-180, 180), 0));
     }
     
 }

@@ -162,7 +162,7 @@ public class ZombieFootCollider : MonoBehaviour {
     private void createExplosionParticle(Collision other)
     {
         string path = "Sfx/ExplosionFireScale";
-        GameObject clone7 = Instantiate(Resources.Load(path), other.transform.position, Quaternion.Euler(0, 180 + UnityEngine.Random.Range(-180, 180), 0)) as GameObject;
+        Instantiate(Resources.Load(path), other.transform.position, Quaternion.Euler(0, 180 + UnityEngine.Random.Range(-180, 180), 0));
     }
     
 }
