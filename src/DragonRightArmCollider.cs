@@ -43,21 +43,21 @@ public class DragonRightArmCollider : MonoBehaviour {
 		float y1 = other.transform.position.y;
 
 		float yaw = other.transform.eulerAngles.y;
-		float pitch = 180;
+		float bloodYaw = 180;
 
 		// Above yaw 180 the splatter faces yaw 0 and moves +0.36 on x, otherwise it faces 180 and
 		// moves -0.36. Example: a hitter at yaw 90 and x 1.0 gives a splatter at x 0.64.
 		if(yaw > 180 && yaw < 360)
 		{
-			pitch = 0;
+			bloodYaw = 0;
 			x1 = x1 + 0.36f;
 		}else
 		{
-			pitch = 180;
+			bloodYaw = 180;
 			x1 = x1 - 0.36f;
 		}
 
-		GameObject bloodInstance = Instantiate(Resources.Load(bloodPath), new Vector3(x1,y1,z1) , Quaternion.Euler(0,pitch,0)) as GameObject;
+		GameObject bloodInstance = Instantiate(Resources.Load(bloodPath), new Vector3(x1,y1,z1) , Quaternion.Euler(0,bloodYaw,0)) as GameObject;
 		dragon.gameTracker.AddBloodGameObject(bloodInstance);
 
 	}
@@ -69,19 +69,19 @@ public class DragonRightArmCollider : MonoBehaviour {
 		float y1 = other.transform.position.y;
 		
 		float yaw = other.transform.eulerAngles.y;
-		float pitch = 180;
+		float bloodYaw = 180;
 		
 		if(yaw > 180 && yaw < 360)
 		{
-			pitch = 0;
+			bloodYaw = 0;
 			x1 = x1 + 0.36f;
 		}else
 		{
-			pitch = 180;
+			bloodYaw = 180;
 			x1 = x1 - 0.36f;
 		}
 		
-		GameObject bloodInstance = Instantiate(Resources.Load(bloodPath), new Vector3(x1,y1,z1) , Quaternion.Euler(0,pitch,0)) as GameObject;
+		GameObject bloodInstance = Instantiate(Resources.Load(bloodPath), new Vector3(x1,y1,z1) , Quaternion.Euler(0,bloodYaw,0)) as GameObject;
 		dragon.gameTracker.AddBloodGameObject(bloodInstance);
 
 		// Integer Random.Range excludes the upper bound, so yaw1 lies in 90..269 and roll and

@@ -1930,11 +1930,11 @@ public class GameTracker : MonoBehaviour {
     /// </summary>
     public void ClearBlood()
     {
-        foreach (GameObject ggg in bloodGameObject)
+        foreach (GameObject blood in bloodGameObject)
         {
             try
             {
-                UnityEngine.Object.Destroy(ggg);
+                UnityEngine.Object.Destroy(blood);
             }
             catch (Exception ex) { }
         }

@@ -880,13 +880,13 @@ public class RedDragonCustom : MonoBehaviour {
 
     private void smoothLook()
     {
-        var targetRotation = new Vector3(gameTracker.ucamera.transform.position.x,
+        var targetDir = new Vector3(gameTracker.ucamera.transform.position.x,
                         this.transform.position.y,
                         gameTracker.ucamera.transform.position.z)
                         - transform.position;
         // A lerp factor of deltaTime turns the dragon only about as far as the rate allows each
         // frame, so it eases toward the player horizontally.
-        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(targetRotation), 1f * Time.deltaTime);
+        transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(targetDir), 1f * Time.deltaTime);
     }
 
     private void setOponentPosition1()
